@@ -51,6 +51,7 @@ public class GameManager : MonoBehaviour
         // because its cards spawn only after a 3.75 s delay, by which time the traits below are
         // set.
         _pollPercent = 50;
+        LoadData(jsonDataFolder);
         if (confrontations != null)
             if (confrontations.Count > 0)
             {
