@@ -95,12 +95,14 @@ public class GameTests
         Assert.StartsWith(manager.DialougeText.text, manager.Dialouge[0]);
         Assert.NotEqual(manager.Dialouge[0], manager.DialougeText.text);
         Host.Settle();
+        Assert.Equal(manager.questionOne, manager.DialougeText.text);
         Assert.Equal(new[] { "Honesty", "Adaptability", "Confidence" }, Labels());
         Host.Click(Find("Honesty"));
         Host.Settle();
+        Assert.Equal(manager.questionTwo, manager.DialougeText.text);
         Assert.Equal(new[] { "Adaptability", "Confidence" }, Labels());
         Host.Click(Find("Confidence"));
-        Assert.Equal((5, 3, 0), (PlayerPrefs.GetInt("Player Honesty"), PlayerPrefs.GetInt("Player Adaptability"), PlayerPrefs.GetInt("Player Confidence")));
+        Assert.Equal((5, 3, 0), (PlayerPrefs.GetInt("Player Honesty", -1), PlayerPrefs.GetInt("Player Adaptability", -1), PlayerPrefs.GetInt("Player Confidence", -1)));
         Assert.Equal(3, Scene);
     }
 
@@ -154,6 +156,7 @@ public class GameTests
         SetTraits(5, 3, 0);
         Host.Settle();
         Button card = Host.Buttons()[0];
+        Input.mousePosition = new Vector3(Input.mousePosition.x + 300, 0, 0);
         Host.Drag(-100, card);
         Assert.Equal(new float[] { -100, 100, 300, 500, 700, 900, 1100 }, Holders(h => h.localPosition.x));
         Assert.Equal(new[] { 0.9f, 0.9f, 0.8f, 0.75f }, Holders(h => h.localScale.x).Take(4));
@@ -167,10 +170,10 @@ public class GameTests
         Open(2);
         Engine.Step(Host.FrameTime);
         Transform holder = Object.FindObjectOfType<CardSlider>().CardHolders[0].transform;
-        holder.localPosition = new Vector3(-80, 0, 0);
-        Engine.Step(Host.FrameTime);
-        Assert.Equal(1, holder.localScale.x);
         holder.localPosition = new Vector3(-81, 0, 0);
+        Engine.Step(Host.FrameTime);
+        Assert.Equal(0.9f, holder.localScale.x);
+        holder.localPosition = new Vector3(-80, 0, 0);
         Engine.Step(Host.FrameTime);
         Assert.Equal(0.9f, holder.localScale.x);
     }
