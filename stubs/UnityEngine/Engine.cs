@@ -371,11 +371,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return Engine.objects.Where(o => o.transform.parent == null).ToArray();
-        }
     }
 
     public static class SceneManager

@@ -209,19 +209,9 @@ namespace UnityEngine
             set { localPosition = parent == null ? value : value - parent.position; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform Find(string name)
         {
             return children.FirstOrDefault(c => c.gameObject.name == name);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parent == null ? 0 : parent.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)
