@@ -127,14 +127,14 @@ public static class Host
     {
         StringBuilder screen = new StringBuilder($"--- scene {SceneManager.GetActiveScene().buildIndex} ---\n");
         Button[] buttons = Buttons();
-        Text[] labels = buttons.SelectMany(b => b.GetComponentsInChildren<Text>()).ToArray();
-        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Except(labels).Where(t => t.text.Trim() != ""))
+        Text[][] labels = buttons.Select(b => b.GetComponentsInChildren<Text>()).ToArray();
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Except(labels.SelectMany(l => l)).Where(t => t.text.Trim() != ""))
         {
             screen.AppendLine(text.text.Trim());
         }
         for (int i = 0; i < buttons.Length; i++)
         {
-            string label = string.Join(" ", buttons[i].GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != ""));
+            string label = string.Join(" ", labels[i].Select(t => t.text).Where(t => t != ""));
             ActiveCard holder = buttons[i].transform.parent?.GetComponent<ActiveCard>();
             screen.AppendLine($"[{i + 1}] {label}" + (holder ? $"  (x {holder.location.localPosition.x}, scale {holder.location.localScale.x})" : ""));
         }

@@ -105,9 +105,10 @@ public static class Scenes
         CardSlider slider = Make(null, "Canvas", typeof(Canvas), typeof(CardSlider)).GetComponent<CardSlider>();
         for (int i = 0; i < slider.CardHolders.Length; i++)
         {
-            slider.CardHolders[i] = Make(slider.transform, "Card Holder " + i, typeof(ActiveCard));
-            slider.CardHolders[i].transform.localPosition = new Vector3(200 * i, 0, 0);
-            slider.CardHolders[i].GetComponent<ActiveCard>().location = (RectTransform)slider.CardHolders[i].transform;
+            GameObject holder = Make(slider.transform, "Card Holder " + i, typeof(ActiveCard));
+            holder.transform.localPosition = new Vector3(200 * i, 0, 0);
+            holder.GetComponent<ActiveCard>().location = (RectTransform)holder.transform;
+            slider.CardHolders[i] = holder;
         }
         return slider;
     }
