@@ -35,7 +35,7 @@ public class FinalTally : MonoBehaviour
         }
         redBar.sizeDelta = new Vector2(redBar.sizeDelta.x, 0);
         // Both bars start empty and grow in Update.
-        blueBar.sizeDelta = new Vector2(redBar.sizeDelta.x, 0);
+        blueBar.sizeDelta = new Vector2(blueBar.sizeDelta.x, 0);
 
         GetComponent<AudioSource>().clip = drumRoll;
         GetComponent<AudioSource>().Play();

@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour
     {
         int textLength = textToLoad.Length;
         yield return new WaitForSeconds(1.5f);
-        for (int i = 0; i < textLength; i++)
+        for (int i = 0; i < textLength && textFrame; i++)
         {
             textFrame.text += textToLoad[i];
             yield return new WaitForSeconds(0.025f);

@@ -73,7 +73,7 @@ public class TwisonTools
                         }
                     }
                     catch(Exception){
-
+                        Debug.Log("Invalid value for " + attrType + ": " + val);
                     }
                 }
             }
