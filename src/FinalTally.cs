@@ -100,18 +100,16 @@ public class FinalTally : MonoBehaviour
 
             // GetComponentInChildren returns the bar's own Transform, and enumerating it yields
             // its direct children. This keeps each child riding on the top edge of its bar.
-            foreach (var o in redBar.GetComponentInChildren<Transform>())
+            foreach (Transform t in redBar.GetComponentInChildren<Transform>())
             {
-                Transform t = (Transform)o;
                 t.localPosition = new Vector3(
                     t.localPosition.x,
                     redBar.rect.height,
                     t.localPosition.z
                 );
             }
-            foreach (var o in blueBar.GetComponentInChildren<Transform>())
+            foreach (Transform t in blueBar.GetComponentInChildren<Transform>())
             {
-                Transform t = (Transform)o;
                 t.localPosition = new Vector3(
                     t.localPosition.x,
                     blueBar.rect.height,
